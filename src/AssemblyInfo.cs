@@ -1,0 +1,5 @@
+using System.Reflection;
+using System.Runtime.CompilerServices;
+
+[assembly: AssemblyTitle("qna")]
+[assembly: AssemblyVersion("1.1.0.0")]
