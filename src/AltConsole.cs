@@ -83,7 +83,7 @@ namespace QNA
         public override void SetQuiz(Quiz quiz)
         {
             // Only the format is checked; both buttons stay the same for every quiz.
-            if (quiz.Format != QuizFormat.〇X)
+            if (quiz.Format != QuizFormat.二択)
                 throw new ArgumentException();
         }
     }

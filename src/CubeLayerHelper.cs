@@ -78,8 +78,8 @@ namespace QNA
 					g.TextRenderingHint = System.Drawing.Text.TextRenderingHint.ClearTypeGridFit;
 					// Falls back to plain white when the background image is missing. The letter
 					// is still drawn white, so it will not show up on that fallback.
-					if(File.Exists(@"Content\Texture\CubeFace.png")) {
-						using(Bitmap background = new Bitmap(@"Content\Texture\CubeFace.png")) {
+					if(File.Exists("Content/Texture/CubeFace.png")) {
+						using(Bitmap background = new Bitmap("Content/Texture/CubeFace.png")) {
 							g.DrawImage(background, new Rectangle(Point.Empty, sz));
 						}
 					} else {

@@ -2,6 +2,10 @@ namespace QNA
 {
     public class DigitBox : Component
     {
+        /// <summary>
+        /// A value for which nothing is drawn.
+        /// </summary>
+        public const int InactiveValue = -1;
         private int value_;
         private Blender blender_ = new Blender();
         private TextureID offset_ = TextureID._NumID;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
+using System.Drawing;
 using Microsoft.DirectX.Direct3D;
 
 namespace QNA

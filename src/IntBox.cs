@@ -51,10 +51,9 @@ namespace QNA
                 nActive_ = Digits;
             } else {
                 v = Math.Max(0, value_);
-                // Log10(0) is negative infinity, and casting that to int is not defined to give a
-                // sensible count, so a value of 0 needs care here; 1..9 gives 1 digit, 10..99
-                // gives 2, and so on.
-                nActive_ = (int)Math.Log10(v) + 1;
+                // 0..9 gives 1 digit (0 is counted as 1, since Log10(0) is negative infinity),
+                // 10..99 gives 2, and so on.
+                nActive_ = (int)Math.Log10(Math.Max(1, v)) + 1;
             }
 
             {

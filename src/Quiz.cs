@@ -137,7 +137,7 @@ namespace QNA
             switch (format)
             {
                 case QuizFormat.二択:
-                    q = new Quiz(); break;
+                    q = new QAltQuiz(); break;
                 case QuizFormat.四択:
                 case QuizFormat.連想:
                     q = new Q四択Quiz(); break;

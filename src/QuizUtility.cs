@@ -132,7 +132,7 @@ namespace QNA
         /// <summary>
         /// Inverse of FullNameToGenre; the two lists must be kept in step.
         /// </summary>
-        internal static string ToFullName(QuizGenre g)
+        internal static string ToFullName(this QuizGenre g)
         {
             switch (g)
             {
@@ -193,7 +193,7 @@ namespace QNA
         /// <summary>
         /// Inverse of FullNameToFormat; the two lists must be kept in step.
         /// </summary>
-        internal static string ToFullName(QuizFormat f)
+        internal static string ToFullName(this QuizFormat f)
         {
             switch(f){
                 case QuizFormat.二択:

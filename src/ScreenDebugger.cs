@@ -17,7 +17,7 @@ namespace QNA
             fx1.GrowSpan = 0.5f;
             fx1.StaySpan = 1.0f;
             fx1.FadeSpan = 0.5f;
-            fx1.NextSceneID = SceneID.Title;
+            fx1.NextSceneID = (int)SceneID.Title;
             fx1.FitTimeout();
 
             OverlaySet set = OverlaySet.Cat(fx1);
@@ -31,7 +31,7 @@ namespace QNA
                 return;
 
             int result = screen_.Update();
-            if (result != SceneID.Current) {
+            if (result != (int)SceneID.NoChange) {
                 screen_.Shutdown();
                 screen_ = null;
                 // Restarting from OnBeginRun builds a fresh effect each cycle, so the splash loops

@@ -256,10 +256,10 @@ namespace QNA
                 float elapsed = Game.Timer.Current.Total - timeStartBtnClick_;
                 // A short pause after clicking before moving to the quiz scene.
                 if (elapsed > 0.6f) {
-                    return SceneID.Quiz;
+                    return (int)SceneID.Session;
                 }
             }
-            return SceneID.Current;
+            return (int)SceneID.NoChange;
         }
     }
 }

@@ -141,7 +141,7 @@ namespace QNA {
 					string text;
 					// quizNumber_ is 1-based once the first MoveNext succeeds, so the last quiz
 					// (quizNumber_ == Count) gets the final-question label instead of a number.
-					if (quizNumber_ < sheet.Count) {
+					if (quizNumber_ < sheet_.Count) {
 						text = string.Format("第 {0} 問", quizNumber_);
 					} else {
 						text = "最終問題";
@@ -430,7 +430,7 @@ namespace QNA {
 				}
 			}
 
-			if (terminated_) return ScreenState.Terminated;
+			if (terminated_) return (int)SceneID.Select;
 
 			return 0;
 		}

@@ -160,7 +160,7 @@ namespace QNA
             string[] exts = { ".gif", ".jpg", ".jpeg", ".png", ".bmp", ".dds" };
 
             // テクスチャ名を解決する
-            const string Root = @"Content\Texture\";
+            const string Root = "Content/Texture/";
             int w = 0, h = 0;
             string p = null;
             foreach (string ext in exts) {

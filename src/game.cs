@@ -15,7 +15,7 @@ public class Game : IDisposable {
 
 	public const string SettingsPath = "settings.xml";
 
-	public static string QuizDataPath = @"Content\quiz.csv";
+	public static string QuizDataPath = "Content/quiz.csv";
 
 	private Screen screen_;
 
@@ -115,7 +115,7 @@ public class Game : IDisposable {
 				var w = new MessageBoxOverlay(
 					msg, "QNA",
 					MessageBoxIcon.Stop, MessageBoxButtons.OK);
-				w.SetCallback(MessageBoxButtonID.Ok, () => { Exit(); });
+				w.SetCallback(MessageBoxButtonID.OK, () => { Exit(); });
 				w.NextSceneID = 0;
 				w.Begin();
 
