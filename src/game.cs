@@ -368,6 +368,10 @@ public class Game : IDisposable {
 		OnEndRun();
 
 		if (UseSettingsFile) {
+			// The windowed location is kept so the next start opens the window where it was left.
+			if (!settings_.DirectX.Fullscreen) {
+				settings_.Game.WindowLocation = window_.Location;
+			}
 			settings_.Save(SettingsPath);
 		}
 	}
