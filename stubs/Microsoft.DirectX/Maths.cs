@@ -213,8 +213,5 @@ namespace Microsoft.DirectX.Direct3D
     }
 }
 
-namespace Microsoft.DirectX.Direct3DX
-{
-    // The game's consoles import this namespace but call nothing from it.
-    internal static class NamespaceMarker { }
-}
+// The game's consoles import this namespace but call nothing from it.
+namespace Microsoft.DirectX.Direct3DX { internal static class NamespaceMarker { } }

@@ -86,7 +86,7 @@ namespace QNA.Tests
             Frame(screen);
         }
 
-        static void Raise(string method, EventArgs e)
+        public static void Raise(string method, EventArgs e)
         {
             typeof(Control).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { e.GetType() }, null)
                 .Invoke(Game.Window, new object[] { e });
