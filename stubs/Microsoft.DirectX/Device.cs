@@ -205,17 +205,17 @@ namespace Microsoft.DirectX.Direct3D
     public class Direct3DXException : Exception { }
 
     public enum ResultCode { DeviceLost = unchecked((int)0x88760868), DeviceNotReset = unchecked((int)0x88760869) }
-    public enum DeviceType { Hardware = 1, Reference = 2, Software = 3 }
-    [Flags] public enum CreateFlags { SoftwareVertexProcessing = 0x20, HardwareVertexProcessing = 0x40, MixedVertexProcessing = 0x80 }
-    [Flags] public enum ClearFlags { Target = 1, ZBuffer = 2, Stencil = 4 }
-    public enum Pool { Default = 0, Managed = 1, SystemMemory = 2 }
+    public enum DeviceType { Hardware = 1 }
+    [Flags] public enum CreateFlags { SoftwareVertexProcessing = 0x20 }
+    [Flags] public enum ClearFlags { Target = 1 }
+    public enum Pool { Managed = 1 }
     [Flags] public enum Usage { None = 0 }
-    public enum Filter { None = 1 }
+    public enum Filter { }
     public enum Blend { One = 2, SourceAlpha = 5, InvSourceAlpha = 6 }
-    public enum Cull { None = 1, Clockwise = 2, CounterClockwise = 3 }
-    public enum PrimitiveType { PointList = 1, LineList = 2, LineStrip = 3, TriangleList = 4, TriangleStrip = 5, TriangleFan = 6 }
-    [Flags] public enum VertexFormats { None = 0, Position = 0x2, Transformed = 0x4, Diffuse = 0x40, Texture0 = 0, Texture1 = 0x100 }
+    public enum Cull { None = 1 }
+    public enum PrimitiveType { PointList = 1, LineStrip = 3, TriangleList = 4, TriangleStrip = 5, TriangleFan = 6 }
+    [Flags] public enum VertexFormats { Position = 0x2, Transformed = 0x4, Diffuse = 0x40, Texture0 = 0, Texture1 = 0x100 }
     [Flags] public enum LockFlags { None = 0 }
-    [Flags] public enum SpriteFlags { None = 0, AlphaBlend = 0x10 }
-    public enum LightType { Point = 1, Spot = 2, Directional = 3 }
+    [Flags] public enum SpriteFlags { AlphaBlend = 0x10 }
+    public enum LightType { Directional = 3 }
 }

@@ -46,7 +46,7 @@ namespace Microsoft.DirectX.Direct3D
         Top = 0, Left = 0, Center = 0x1, Right = 0x2, VerticalCenter = 0x4, Bottom = 0x8, WordBreak = 0x10, SingleLine = 0x20
     }
 
-    public enum FontQuality { Default = 0, Draft = 1, Proof = 2, NonAntialiased = 3, Antialiased = 4, ClearType = 5, ClearTypeNatural = 6 }
+    public enum FontQuality { ClearTypeNatural = 6 }
 
     public struct FontDescription
     {
