@@ -369,13 +369,9 @@ namespace QNA
         #region Input
         public event MouseEventHandler MouseDown;
         public event MouseEventHandler MouseUp;
-        public event MouseEventHandler MouseMove;
         public event MouseEventHandler MouseClick;
-        public event EventHandler MouseEnter;
         public event EventHandler MouseLeave;
         public event KeyEventHandler KeyDown;
-        public event KeyEventHandler KeyUp;
-        public event KeyPressEventHandler KeyPress;
 
         internal virtual void OnMouseDown(MouseEventArgs e)
         {
@@ -406,15 +402,11 @@ namespace QNA
 
         internal virtual void OnMouseMove(MouseEventArgs e)
         {
-            if (MouseMove != null)
-                MouseMove(this, e);
         }
 
         internal virtual void OnMouseEnter()
         {
             isMouseOver_ = true;
-            if (MouseEnter != null)
-                MouseEnter(this, EventArgs.Empty);
         }
 
         internal virtual void OnMouseLeave()
@@ -432,14 +424,10 @@ namespace QNA
 
         protected internal virtual void OnKeyUp(KeyEventArgs e)
         {
-            if (KeyUp != null)
-                KeyUp(this, e);
         }
 
         protected internal virtual void OnKeyPress(KeyPressEventArgs e)
         {
-            if (KeyPress != null)
-                KeyPress(this, e);
         }
         #endregion
     }

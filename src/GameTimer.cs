@@ -4,7 +4,7 @@ namespace QNA
 {
     /// <summary>
     /// ゲームの時計。Game time advances only while started, by the real time since the last Update
-    /// times SpeedRate; real time runs from the first Start.
+    /// or Start times SpeedRate; real time runs from the first Start.
     /// </summary>
     public class GameTimer
     {
@@ -29,6 +29,7 @@ namespace QNA
         public void Start()
         {
             watch_.Start();
+            lastReal_ = (float)watch_.Elapsed.TotalSeconds;
             running_ = true;
         }
 

@@ -22,8 +22,8 @@ namespace QNA
             // group is centred horizontally.
             float w = Width / Digits;
             float h = Height;
-            float x = X + (Width - w * nActive_) / 2.0f;
-            float y = Y;
+            float x = (Width - w * nActive_) / 2.0f;
+            float y = 0;
             for (int i = 0; i < nActive_; ++i) {
                 boxes_[i].Location = new PointF(x, y);
                 boxes_[i].Size = new SizeF(w, h);

@@ -52,9 +52,16 @@ namespace QNA
             }
             foreach (Process p in Process.GetProcesses())
             {
-                if (p.ProcessName == thisName)
+                try
                 {
-                    ++cnt;
+                    if (p.ProcessName == thisName)
+                    {
+                        ++cnt;
+                    }
+                }
+                catch (InvalidOperationException)
+                {
+                    // The process exited after it was listed, so its name can't be read; it isn't counted.
                 }
                 // Each Process from GetProcesses is disposed whether it matched or not.
                 p.Dispose();

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using Xunit;
@@ -138,13 +139,16 @@ namespace QNA.Tests
         public void IntBoxShowsTheValueInDigits()
         {
             var box = new IntBox();
+            box.Location = new PointF(100, 50);
+            box.Size = new SizeF(80, 20);
             int[][] expected = { new[] { 0 }, new[] { 7 }, new[] { 3, 0, 5 }, new[] { 9, 9, 9, 9 } };
             int[] values = { 0, 7, 305, 10000 };
             for (int i = 0; i < values.Length; i++)
             {
                 box.Value = values[i];
-                var digits = box.Children.Cast<DigitBox>().Select(d => d.Value).Where(v => v != DigitBox.InactiveValue);
-                Assert.Equal(expected[i], digits);
+                var active = box.Children.Cast<DigitBox>().Where(d => d.Value != DigitBox.InactiveValue).ToList();
+                Assert.Equal(expected[i], active.Select(d => d.Value));
+                Assert.All(active, d => Assert.True(box.AbsoluteBounds.Contains(d.AbsoluteBounds)));
             }
         }
     }

@@ -69,6 +69,13 @@ namespace QNA.Tests
             Assert.Equal(0, timer.Current.Elapsed);
             Assert.Equal(total, timer.Current.Total);
             Assert.True(timer.Current.RealElapsed > 0.04f);
+
+            // A stop with no Update before the next Start is not counted either.
+            timer.Stop();
+            Thread.Sleep(100);
+            timer.Start();
+            timer.Update();
+            Assert.True(timer.Current.Elapsed < 0.1f);
         }
     }
 }
