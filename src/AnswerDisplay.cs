@@ -45,7 +45,7 @@ namespace QNA
         {
             // While the foot is under its 30 px cap it keeps 20% of the height and the body 80%;
             // after that the foot is fixed at 30 and the body takes the rest, up to maxHeight_.
-            if (foot_.Height < FootHeightMax) {
+            if (curHeight * FootHeightRate < FootHeightMax) {
                 foot_.Size = new SizeF(w_, curHeight * FootHeightRate);
                 body_.Size = new SizeF(w_, curHeight * 0.8f);
             } else if (curHeight < maxHeight_) {

@@ -166,6 +166,11 @@ namespace QNA
                 Tile.Texture.Dispose();
                 Tile.Texture = null;
             }
+            if (Tile.WhiteTexture != null)
+            {
+                Tile.WhiteTexture.Dispose();
+                Tile.WhiteTexture = null;
+            }
         }
 
         /// <summary>

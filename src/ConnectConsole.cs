@@ -156,7 +156,8 @@ namespace QNA
             else
             {
                 // Releasing a linked button while another is held breaks the old pair and, if the
-                // sides differ, links the held button to it instead.
+                // sides differ, links the held button to it instead; on the same side the old
+                // partner is released too.
                 bool sameSides =
                     lhsButtons_.Contains(hot_) ? lhsButtons_.Contains(button) : rhsButtons_.Contains(button);
                 ChoiceButton pair = FindPairPart(button);
@@ -172,6 +173,12 @@ namespace QNA
                     surpressBtnEvents_ = false;
                     Connect(hot_, button);
                     hot_ = null;
+                }
+                else
+                {
+                    surpressBtnEvents_ = true;
+                    pair.TryRelease();
+                    surpressBtnEvents_ = false;
                 }
             }
         }

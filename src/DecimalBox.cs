@@ -45,7 +45,7 @@ namespace QNA
         public float Spacing
         {
             get { return spacing_; }
-            set { spacing_ = value; }
+            set { spacing_ = value; DoLayout(); }
         }
         /// <summary>
         /// 1桁目が0の場合に空白で表示するかどうかを取得/設定する

@@ -103,7 +103,7 @@ namespace QNA
                 DrawTextFormat f = DrawTextFormat.Bottom | DrawTextFormat.Right;
                 Microsoft.DirectX.Direct3D.Font font = Game.Fonts.GetD3DFont(FontID.UI);
 
-                font.DrawText(null, "nor malware", r, f, -1);
+                font.DrawText(null, "nor malware", r, f, Color.Black);
             }
 
             if (time > 5){

@@ -170,7 +170,7 @@ namespace QNA
                 return;
             }
             string[] answers = Answer.Split(Quiz.Slash);
-            string[] extras = Extra.Split(Quiz.Slash);
+            string[] extras = Extra == "" ? new string[0] : Extra.Split(Quiz.Slash);
             int nAll = answers.Length + extras.Length;
 
             if (nAll < 4)

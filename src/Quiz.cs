@@ -192,7 +192,7 @@ namespace QNA
                 nSucc_ >= 0 &&
                 nFail_ >= 0 &&
                 !string.IsNullOrEmpty(question_) &&
-                !string.IsNullOrEmpty(question_) &&
+                !string.IsNullOrEmpty(answer_) &&
                 !string.IsNullOrEmpty(question_);
         }
 

@@ -418,7 +418,7 @@ namespace QNA
             int hi = lo;
             // The head extends the drawn part by head_ (5%) of the strip beyond the solid section,
             // with alpha fading across it; Math.Min keeps it within the vertex array.
-            int span = (int)((vertices_.Length - 2) * Math.Min(1f, rate + head_)) - hi;
+            int span = (int)((vertices_.Length - 2) * Math.Min(1f, rate + head_)) + 2 - hi;
             // Equal to lo + span - 2, the triangle count covering the solid section plus the
             // fading head.
             nDrawnPrims_ = hi + span - 2;

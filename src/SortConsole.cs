@@ -92,8 +92,8 @@ namespace QNA
         // リセットする
         public override void Reset()
         {
-            // -1 stays above any count, so no press submits before the next SetQuiz.
-            nVisibleBtns_ = -1;
+            // int.MaxValue stays above any count, so no press submits before the next SetQuiz.
+            nVisibleBtns_ = int.MaxValue;
             answer_ = "";
             order_.Clear();
             base.Reset();

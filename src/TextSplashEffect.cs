@@ -60,7 +60,10 @@ namespace QNA
                     StringFormat sf = new StringFormat();
                     sf.Alignment = StringAlignment.Center;
                     sf.LineAlignment = StringAlignment.Center;
-                    g.DrawString(text, font_, new SolidBrush(textColor), rectAll, sf);
+                    SolidBrush textBrush = new SolidBrush(textColor);
+                    g.DrawString(text, font_, textBrush, rectAll, sf);
+                    textBrush.Dispose();
+                    sf.Dispose();
                 }
 
                 // The bitmap is copied into a managed-pool texture, so it can be disposed when the

@@ -27,7 +27,7 @@ namespace QNA
 
             LoadDefault();
             // Runs after the defaults so that a file named after a TextureID replaces the atlas
-            // region with the whole image.
+            // region with the whole image; CharBox is its own atlas and keeps its border.
             LoadOverrides();
             #region CHECK
             // Every ID must end up with a node, either from the atlases or from an override file,
@@ -129,6 +129,8 @@ namespace QNA
         {
             for (int i = 0; i < (int)TextureID._NumID; ++i) {
                 TextureID id = (TextureID)i;
+                if (id == TextureID.CharBox)
+                    continue;
                 Texture t = LoadTexture(id.ToString());
                 if (t != null) {
                     SurfaceDescription sd = t.GetLevelDescription(0);

@@ -282,13 +282,16 @@ public class Game : IDisposable {
 		window.FormClosing +=
 			(s, e) =>
 			{
-				// The game clock is stopped while the confirm dialog is open. The close is always
-				// cancelled here; a Yes answer only sets the exit flag, so the loop ends on its
-				// own and settings still get saved.
+				// The game clock is stopped while the confirm dialog is open, and stays stopped
+				// after it if the Pause key paused the game. The close is always cancelled here;
+				// a Yes answer only sets the exit flag, so the loop ends on its own and settings
+				// still get saved.
 				timer_.Stop();
 				var ret = MessageBox.Show("終了しますか？", "QNA",
 					MessageBoxButtons.YesNo, MessageBoxIcon.Question);
-				timer_.Start();
+				if (!pausedByKey_) {
+					timer_.Start();
+				}
 				if (ret == DialogResult.Yes) {
 					Exit();
 				}
@@ -425,7 +428,7 @@ public class Game : IDisposable {
 		while (true) {
 			int result;
 			if (device_.CheckCooperativeLevel(out result)) {
-				if (firstLoss) {
+				if (firstLoss && !pausedByKey_) {
 					timer_.Start();
 				}
 				return true;
@@ -474,7 +477,7 @@ public class Game : IDisposable {
 	private void ToggleFullscreen()
 	{
 		// The windowed location is saved before leaving windowed mode so it can be restored later.
-		// The clock is stopped across the device reset.
+		// The clock is stopped across the device reset, and stays stopped if paused by key.
 		bool WasFullscreen = settings_.DirectX.Fullscreen;
 		if (!WasFullscreen) {
 			settings_.Game.WindowLocation = window_.Location;
@@ -492,7 +495,9 @@ public class Game : IDisposable {
 		else {
 			window_.FormBorderStyle = FormBorderStyle.None;
 		}
-		timer_.Start();
+		if (!pausedByKey_) {
+			timer_.Start();
+		}
 	}
 
 	public void Dispose()

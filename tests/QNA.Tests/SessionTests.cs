@@ -132,6 +132,13 @@ namespace QNA.Tests
             var console = Find<ConnectConsole>(s).Single();
             Answer(s, sheet[0], console, () =>
             {
+                // Releasing a linked left button while another left one is held frees its partner.
+                Click(s, Button(console, "日本"));
+                Click(s, Button(console, "東京"));
+                Click(s, Button(console, "フランス"));
+                Click(s, Button(console, "日本"));
+                Assert.False(Button(console, "東京").IsPressed);
+                Click(s, Button(console, "フランス"));
                 foreach (string pair in sheet[0].Answer.Split('/'))
                 {
                     Click(s, Button(console, pair.Split('=')[0]));
@@ -163,6 +170,15 @@ namespace QNA.Tests
             var q = (Q順番Quiz)sheet[0];
             var s = new SessionScreen(sheet);
             var console = Find<SortConsole>(s).Single();
+            Assert.IsType<BorderedTextureNode>(Game.Textures[TextureID.CharBox]);
+
+            // A press between Reset and SetQuiz submits nothing.
+            var idle = new SortConsole();
+            bool submitted = false;
+            idle.AnswerSubmitted += (o, e) => submitted = true;
+            idle.Reset();
+            Find<ChoiceButton>(idle)[0].TryPress();
+            Assert.False(submitted);
             Answer(s, q, console, () =>
             {
                 foreach (string item in q.Answers)
