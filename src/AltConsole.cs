@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using System.Drawing;
 
 using Microsoft.DirectX.Direct3D;
-using Microsoft.DirectX.Direct3DX;
 using DX9 = Microsoft.DirectX.Direct3D;
 
 namespace QNA

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 
 using Microsoft.DirectX.Direct3D;
-using Microsoft.DirectX.Direct3DX;
 using DX9 = Microsoft.DirectX.Direct3D;
 
 namespace QNA

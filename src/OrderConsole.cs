@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Drawing;
 
 using Microsoft.DirectX.Direct3D;
-using Microsoft.DirectX.Direct3DX;
 using DX9 = Microsoft.DirectX.Direct3D;
 
 using Microsoft.DirectX;

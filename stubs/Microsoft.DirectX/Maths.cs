@@ -212,6 +212,3 @@ namespace Microsoft.DirectX.Direct3D
         }
     }
 }
-
-// The game's consoles import this namespace but call nothing from it.
-namespace Microsoft.DirectX.Direct3DX { internal static class NamespaceMarker { } }
