@@ -291,7 +291,7 @@ namespace QNA
         private bool isValide_;
 
         
-        #region Priopty
+        #region Properties
         public List<string> LhsChoices
         {
             get { return lhsChoices_; }
@@ -304,7 +304,7 @@ namespace QNA
         #endregion
 
 
-        #region ÉÜWés
+        #region Methods
         /// <summary>
         /// Needs at least three Lhs=Rhs pairs; any malformed pair leaves the quiz invalid. At most
         /// four random pairs are kept.

@@ -179,7 +179,7 @@ namespace QNA
         }
 
 
-        #region TPb
+        #region Methods
         public virtual void Refresh()
         {
         }

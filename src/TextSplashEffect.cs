@@ -32,7 +32,7 @@ namespace QNA
         }
 
 
-        #region ÈÖ¸²Ñ
+        #region Texture
         /// <summary>
         /// Fills the box with a horizontal gradient, border colour at the edges and centre colour
         /// over the middle 30%–70%, then centres the text in the border colour at full alpha.
@@ -74,7 +74,7 @@ namespace QNA
         #endregion
 
 
-        #region ½¼ÐÍ¿¤¼¡·©ñ
+        #region Properties
         public Size Size
         {
             get { return size_; }
@@ -113,7 +113,7 @@ namespace QNA
         #endregion
 
 
-        #region ÔúµWwÂêòý
+        #region Effect
         /// <summary>
         /// The texture is built from the current properties here, so changes made after Begin do
         /// not show.
