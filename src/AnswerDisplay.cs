@@ -95,7 +95,7 @@ namespace QNA
             timeShowStarted_ = float.MinValue;
         }
 
-        private const float TimespanHeightGroth = 1.0f;
+        private const float TimespanHeightGrowth = 1.0f;
         private const float TextShowDelay = 0.5f;
         private const float FootHeightMax = 30;
         private const float FootHeightRate = 0.2f;
@@ -120,7 +120,7 @@ namespace QNA
 
             // Height を徐々に成長して…
             float timespan = time.Total - timeShowStarted_;
-            float rate = timespan / TimespanHeightGroth;
+            float rate = timespan / TimespanHeightGrowth;
             rate = Math.Min(1, Math.Max(0, rate));
             // Fourth power makes growth start slowly and speed up, e.g. halfway through the time
             // rate is 0.0625.
@@ -133,7 +133,7 @@ namespace QNA
             DoLayout(maxHeight_ * rate);
 
             // 高さが伸びきってから少し待って、解答テキストを表示する
-            if (timespan >= TextShowDelay + TimespanHeightGroth) {
+            if (timespan >= TextShowDelay + TimespanHeightGrowth) {
                 body_.Text = answer_;
             }
         }

@@ -27,7 +27,7 @@ namespace QNA
         /// Set while this class presses or releases a button itself, so the events that raises are
         /// ignored instead of re-entering the pairing logic.
         /// </summary>
-        private bool surpressBtnEvents_;
+        private bool suppressBtnEvents_;
 
 
 
@@ -64,7 +64,7 @@ namespace QNA
         {
             // Events raised by TryRelease or TryPress inside Btn_Released must not start a new
             // selection.
-            if (surpressBtnEvents_)
+            if (suppressBtnEvents_)
                 return;
 
             ChoiceButton button = (ChoiceButton)s;
@@ -135,7 +135,7 @@ namespace QNA
         /// </summary>
         private void Btn_Released(Object s, System.Windows.Forms.MouseEventArgs e)
         {
-            if (surpressBtnEvents_)
+            if (suppressBtnEvents_)
                 return;
 
             ChoiceButton button = (ChoiceButton)s;
@@ -146,9 +146,9 @@ namespace QNA
 
                 // The partner's release must not run this handler again, or it would try to remove
                 // the pair already gone.
-                surpressBtnEvents_ = true;
+                suppressBtnEvents_ = true;
                 pair.TryRelease();
-                surpressBtnEvents_ = false;
+                suppressBtnEvents_ = false;
             }
             else if (hot_ == button)
                 hot_ = null;
@@ -166,18 +166,18 @@ namespace QNA
                 {
                     // The old partner is released and the button pressed again without events, so
                     // its state matches the new pair it joins.
-                    surpressBtnEvents_ = true;
+                    suppressBtnEvents_ = true;
                     pair.TryRelease();
                     button.TryPress();
-                    surpressBtnEvents_ = false;
+                    suppressBtnEvents_ = false;
                     Connect(hot_, button);
                     hot_ = null;
                 }
                 else
                 {
-                    surpressBtnEvents_ = true;
+                    suppressBtnEvents_ = true;
                     pair.TryRelease();
-                    surpressBtnEvents_ = false;
+                    suppressBtnEvents_ = false;
                 }
             }
         }

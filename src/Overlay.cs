@@ -16,7 +16,7 @@ namespace QNA
             location_ = eventLocation;
         }
 
-        public object Anwer { get { return answer_; } }
+        public object Answer { get { return answer_; } }
         public PointF EventLocation { get { return location_; } }
     }
 

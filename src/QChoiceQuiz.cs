@@ -74,9 +74,9 @@ namespace QNA
             RefreshFormattedAnswer();
         }
 
-        protected override bool IsValide()
+        protected override bool IsValid()
         {
-            if (!base.IsValide())
+            if (!base.IsValid())
                 return false;
             // Requires a slash in Extra, so at least two alternatives.
             return Extra.Contains(Slash.ToString());
@@ -138,9 +138,9 @@ namespace QNA
             return f.Equals(a, StringComparison.OrdinalIgnoreCase);
         }
 
-        protected override bool IsValide()
+        protected override bool IsValid()
         {
-            if (!base.IsValide())
+            if (!base.IsValid())
                 return false;
             // At least three items are needed to make an ordering question.
             return Answer.Split(Quiz.Slash).Length >= 3;
@@ -151,7 +151,7 @@ namespace QNA
 
     public class Q多答Quiz : QChoiceQuiz
     {
-        private bool invalide_;
+        private bool invalid_;
 
         /// <summary>
         /// Picks four choices: one guaranteed answer, the rest drawn at random from all answers and
@@ -162,11 +162,11 @@ namespace QNA
         {
             choices_.Clear();
             answers_.Clear();
-            invalide_ = false;
+            invalid_ = false;
 
             if (Answer == "")
             {
-                invalide_ = true;
+                invalid_ = true;
                 return;
             }
             string[] answers = Answer.Split(Quiz.Slash);
@@ -175,7 +175,7 @@ namespace QNA
 
             if (nAll < 4)
             {
-                invalide_ = true;
+                invalid_ = true;
                 return;
             }
             else if (nAll == 4)
@@ -216,13 +216,13 @@ namespace QNA
             RefreshFormattedAnswer();
         }
 
-        protected override bool IsValide()
+        protected override bool IsValid()
         {
-            if (!base.IsValide())
+            if (!base.IsValid())
                 return false;
             // Validation builds the choices itself, so validity depends on the split counts.
             Refresh();
-            return !invalide_;
+            return !invalid_;
         }
 
         /// <summary>
@@ -288,7 +288,7 @@ namespace QNA
             }
         }
 
-        private bool isValide_;
+        private bool isValid_;
 
         
         #region Properties
@@ -314,7 +314,7 @@ namespace QNA
             lhsChoices_.Clear();
             rhsChoices_.Clear();
             answer_.Clear();
-            isValide_ = false;
+            isValid_ = false;
 
             string[] elms = Answer.Split(Quiz.Slash);
             if (elms.Length < 3)
@@ -341,7 +341,7 @@ namespace QNA
 
             QuizUtility.Shuffle(lhsChoices_);
             QuizUtility.Shuffle(rhsChoices_);
-            isValide_ = true;
+            isValid_ = true;
         }
 
         /// <summary>
@@ -403,10 +403,10 @@ namespace QNA
             return true;
         }
 
-        protected override bool IsValide()
+        protected override bool IsValid()
         {
             Refresh();
-            return isValide_;
+            return isValid_;
         }
 
         private List<string> lhsChoices_ = new List<string>(4);

@@ -169,7 +169,7 @@ namespace QNA
             q.answer_ = answer;
             q.extra_ = extra;
 
-            if (!q.IsValide())
+            if (!q.IsValid())
                 return null;
 
             // Choices are shuffled here, so every load gives a new order.
@@ -184,7 +184,7 @@ namespace QNA
         {
         }
 
-        protected virtual bool IsValide()
+        protected virtual bool IsValid()
         {
             return
                 genre_ != QuizGenre.ノンジャンル &&
@@ -274,9 +274,9 @@ namespace QNA
 
     public class QChars4Quiz : Quiz
     {
-        protected override bool IsValide()
+        protected override bool IsValid()
         {
-            if (!base.IsValide())
+            if (!base.IsValid())
                 return false;
             return Answer.Length == 4;
         }
@@ -311,9 +311,9 @@ namespace QNA
             return false;
         }
 
-        protected override bool IsValide()
+        protected override bool IsValid()
         {
-            return base.IsValide();
+            return base.IsValid();
         }
     }
 }

@@ -170,7 +170,7 @@ namespace QNA {
 			ChangeState(nextScene, null);
 		}
 
-		private readonly object NextQuiz_Immidate = new object();
+		private readonly object NextQuiz_Immediate = new object();
 		private void ChangeState(SessionSceneID nextScene, object arg) {
 			switch (nextScene) {
 			case SessionSceneID.SessionStart: {
@@ -234,9 +234,9 @@ namespace QNA {
 				if (overlay_ != null) overlay_ = null;
 
 				// NextQuiz runs in two phases: first it tears down the old quiz and advances, then
-				// Update calls back with NextQuiz_Immidate after NextQuizDelay seconds to set up
+				// Update calls back with NextQuiz_Immediate after NextQuizDelay seconds to set up
 				// the new one.
-				if (arg != NextQuiz_Immidate) {
+				if (arg != NextQuiz_Immediate) {
 					
 					//回答表示を終了し
 					//いま使っているコンソールを消す
@@ -294,7 +294,7 @@ namespace QNA {
 				AnswerEventArgs answerArg = (AnswerEventArgs)arg;
 				// Evaluated now, while iterator_.Current is still this quiz; the captured result
 				// decides Correct or Wrong when the magic effect ends.
-				bool right = iterator_.Current.IsCorrectAnswer(answerArg.Anwer);
+				bool right = iterator_.Current.IsCorrectAnswer(answerArg.Answer);
 
 				ExplosionEffect expEffect = new ExplosionEffect();
 				MagicEffect magEffect = new MagicEffect();
@@ -426,7 +426,7 @@ namespace QNA {
 				float elapsed = Game.Timer.Current.Total - timeNextQuizDelayStart_;
 				if (elapsed > NextQuizDelay) {
 					timeNextQuizDelayStart_ = NotInDelay;
-					ChangeState(SessionSceneID.NextQuiz, NextQuiz_Immidate);
+					ChangeState(SessionSceneID.NextQuiz, NextQuiz_Immediate);
 				}
 			}
 

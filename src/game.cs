@@ -298,7 +298,7 @@ public class Game : IDisposable {
 				e.Cancel = true;
 			};
 
-		window.KeyDown += TooglePause;
+		window.KeyDown += TogglePause;
 
 		// On the first run the window is centred; after that the stored location is used.
 		if (settings_.Game.FirstRun) {
@@ -315,7 +315,7 @@ public class Game : IDisposable {
 
 	bool pausedByKey_ = false;
 
-	private void TooglePause(object sender, KeyEventArgs e)
+	private void TogglePause(object sender, KeyEventArgs e)
 	{
 		if (e.KeyCode == settings_.Keyboard.TogglePause) {
 			if (pausedByKey_) {
