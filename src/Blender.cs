@@ -54,8 +54,8 @@ namespace QNA {
 			ColorValue cv = colors_[(int)state];
 			// Frame-rate independent easing: after one thirtieth of a second at rate 0.7 the
 			// colour covers 30% of the remaining gap, and at 60 fps each frame covers about 16%.
-			float rate2 = 1.0f - (float)Math.Pow(rate, 30 * elapsedTime);
-			current_ = ColorOperator.Lerp(current_, cv, rate2);
+			float step = 1.0f - (float)Math.Pow(rate, 30 * elapsedTime);
+			current_ = ColorOperator.Lerp(current_, cv, step);
 		}
 	}
 }

@@ -63,11 +63,11 @@ namespace QNA
         /// </summary>
         public void Initialize(Device device, string text, Font font, RectangleF area)
         {
-            Size BoardSize = new Size((int)area.Width, (int)area.Height);
+            Size boardSize = new Size((int)area.Width, (int)area.Height);
             // Integer division drops any leftover strip narrower than a tile; a 170-pixel width
             // gives 8 columns.
-            grid_.Width = BoardSize.Width / Tile.Size.Width;
-            grid_.Height = BoardSize.Height / Tile.Size.Height;
+            grid_.Width = boardSize.Width / Tile.Size.Width;
+            grid_.Height = boardSize.Height / Tile.Size.Height;
 
             board_ = new Tile[grid_.Width, grid_.Height];
             int x = 0, y = 0;
@@ -88,7 +88,7 @@ namespace QNA
             // Sum of alpha values per tile from the rendered text, used to pick a starting blank
             // tile that carries text.
             int[,] density = new int[grid_.Width, grid_.Height];
-            using (Bitmap bitmap = new Bitmap(BoardSize.Width, BoardSize.Height))
+            using (Bitmap bitmap = new Bitmap(boardSize.Width, boardSize.Height))
             {
                 using (Graphics g = Graphics.FromImage(bitmap))
                 {
@@ -96,7 +96,7 @@ namespace QNA
                     strFormat.Alignment = StringAlignment.Center;
                     strFormat.LineAlignment = StringAlignment.Center;
                     g.TextRenderingHint = System.Drawing.Text.TextRenderingHint.ClearTypeGridFit;
-                    g.DrawString(text, font, Brushes.White, new Rectangle(Point.Empty, BoardSize), strFormat);
+                    g.DrawString(text, font, Brushes.White, new Rectangle(Point.Empty, boardSize), strFormat);
                 }
                 // Tile.Texture is static, so all boards share it and a later Initialize replaces
                 // it.
@@ -140,15 +140,15 @@ namespace QNA
             // needs 32000. If the text is empty, max is 0 and any tile passes.
             int minDensity = (max * 8) / 10;  //オフセットとして80%の密度を参照する
             System.Random rnd = new Random();
-            int row, col;
+            int column, row;
             do
             {
-                row = rnd.Next(grid_.Width);
-                col = rnd.Next(grid_.Height);
+                column = rnd.Next(grid_.Width);
+                row = rnd.Next(grid_.Height);
             }
-            while (density[row, col] < minDensity);  //密度が高いタイルに入るまでループ
+            while (density[column, row] < minDensity);  //密度が高いタイルに入るまでループ
             // Shuffle records every move, so playing the stack back restores the text.
-            Shuffle(row, col);     //今の位置から、初期位置まで復元するようシャッフルする
+            Shuffle(column, row);     //今の位置から、初期位置まで復元するようシャッフルする
 
         }
 
@@ -220,12 +220,12 @@ namespace QNA
         /// <summary>
         /// Shuffling
         /// </summary>
+        /// <param name="column">Column of Tile opened first</param>
         /// <param name="row">Row of Tile opened first</param>
-        /// <param name="col">Column of Tile opened first</param>
-        public void Shuffle(int row, int col)
+        public void Shuffle(int column, int row)
         {
             stack_ = new Stack<TilePair>();
-            Point pos = new Point(row, col);
+            Point pos = new Point(column, row);
             Point cur;
             Random rnd = new Random();
             white_ = GetTile(pos);
@@ -286,13 +286,13 @@ namespace QNA
             }
         }
 
-        private Tile GetTile(Point ptr)
+        private Tile GetTile(Point pos)
         {
-            return board_[ptr.X, ptr.Y];
+            return board_[pos.X, pos.Y];
         }
-        private void SetTile(Point ptr, Tile tile)
+        private void SetTile(Point pos, Tile tile)
         {
-            board_[ptr.X, ptr.Y] = tile;
+            board_[pos.X, pos.Y] = tile;
         }
         public class TilePair
         {

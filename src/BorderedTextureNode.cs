@@ -49,12 +49,12 @@ public class BorderedTextureNode : TextureNode
 	{
 		get
 		{
-			System.Drawing.Size hori0 = split9_[0].OriginalSize;
-			System.Drawing.Size hori1 = split9_[4].OriginalSize;
-			System.Drawing.Size hori2 = split9_[8].OriginalSize;
+			Size topLeft = split9_[0].OriginalSize;
+			Size middle = split9_[4].OriginalSize;
+			Size bottomRight = split9_[8].OriginalSize;
 			// Pieces 0, 4 and 8 lie on the diagonal, so their sizes add up to left+middle+right in
 			// width and top+middle+bottom in height.
-			return hori0 + hori1 + hori2;
+			return topLeft + middle + bottomRight;
 		}
 	}
 

@@ -69,9 +69,9 @@ namespace QNA
 			} else {
 				rectF = new RectangleF(PointF.Empty, sz);
 			}
-			StringFormat r = new StringFormat();
-			r.Alignment = StringAlignment.Center;
-			r.LineAlignment = StringAlignment.Center;
+			StringFormat format = new StringFormat();
+			format.Alignment = StringAlignment.Center;
+			format.LineAlignment = StringAlignment.Center;
 
 			using(Bitmap bitmap = new Bitmap(sz.Width, sz.Height)) {
 				using(Graphics g = Graphics.FromImage(bitmap)) {
@@ -85,7 +85,7 @@ namespace QNA
 					} else {
 						g.Clear(Color.White);
 					}
-					g.DrawString(c.ToString(), f, Brushes.White, rectF, r);
+					g.DrawString(c.ToString(), f, Brushes.White, rectF, format);
 				}
 				return new Texture(d, bitmap, 0, Microsoft.DirectX.Direct3D.Pool.Managed);
 			}

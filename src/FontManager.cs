@@ -76,9 +76,9 @@ namespace QNA
         public void Unload()
         {
             if (d3dFonts_ != null)
-                foreach (Font d3 in d3dFonts_) d3.Dispose();
+                foreach (Font font in d3dFonts_) font.Dispose();
             if (gdiFonts_ != null)
-                foreach (System.Drawing.Font g3 in gdiFonts_) g3.Dispose();
+                foreach (System.Drawing.Font font in gdiFonts_) font.Dispose();
         }
 
         public void Dispose()

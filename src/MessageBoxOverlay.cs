@@ -101,8 +101,8 @@ namespace QNA
             DrawTextFormat dtf = DrawTextFormat.WordBreak | DrawTextFormat.VerticalCenter;
             if (text != null)
             {
-                Rectangle size = new Rectangle(Point.Empty, DefaultTextAreaSize);
-                int h = font.DrawText(null, text, size, dtf, 0);
+                Rectangle bounds = new Rectangle(Point.Empty, DefaultTextAreaSize);
+                int h = font.DrawText(null, text, bounds, dtf, 0);
                 height = Math.Max(height, h);
             }
             Size textSize = new Size(DefaultTextAreaSize.Width, height);
@@ -180,25 +180,25 @@ namespace QNA
                 buttons_[i] = btn;
             }
 
-            ChoiceButton OkBtn = buttons_[(int)MessageBoxButtonID.OK];
-            ChoiceButton CcBtn = buttons_[(int)MessageBoxButtonID.Cancel];
-            ChoiceButton YesBtn = buttons_[(int)MessageBoxButtonID.Yes];
-            ChoiceButton NoBtn = buttons_[(int)MessageBoxButtonID.No];
+            ChoiceButton okBtn = buttons_[(int)MessageBoxButtonID.OK];
+            ChoiceButton cancelBtn = buttons_[(int)MessageBoxButtonID.Cancel];
+            ChoiceButton yesBtn = buttons_[(int)MessageBoxButtonID.Yes];
+            ChoiceButton noBtn = buttons_[(int)MessageBoxButtonID.No];
 
             switch (buttons)
             {
                 case MessageBoxButtons.OK:
-                    OkBtn.Visible = true;
+                    okBtn.Visible = true;
                     break;
                 case MessageBoxButtons.OKCancel:
-                    CcBtn.Visible = true;
-                    OkBtn.Visible = true;
-                    OkBtn.X -= OkBtn.Width + Spacing;
+                    cancelBtn.Visible = true;
+                    okBtn.Visible = true;
+                    okBtn.X -= okBtn.Width + Spacing;
                     break;
                 case MessageBoxButtons.YesNo:
-                    NoBtn.Visible = true;
-                    YesBtn.Visible = true;
-                    YesBtn.X -= YesBtn.Width + Spacing;
+                    noBtn.Visible = true;
+                    yesBtn.Visible = true;
+                    yesBtn.X -= yesBtn.Width + Spacing;
                     break;
                 default:
                     throw new ArgumentException("対応してません", "buttons");

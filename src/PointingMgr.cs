@@ -18,7 +18,7 @@ namespace QNA
             float safeTime = CalcSafeTime(quiz);        // 安全な解答時間
             const float min = 2.0f / 3.0f;              // 得点割合の最小値
             const float max = 1.0f;                     // 得点割合の最大値
-            const float pt333 = 1.0f / 3.0f;            // 0.333
+            const float rateRange = 1.0f / 3.0f;        // 得点割合の幅 (max - min)
 
             if (elapsed <= safeTime)   // 安全時間内に正解なら満点
                 return max;
@@ -31,7 +31,7 @@ namespace QNA
                 float pointSpan = 20.0f - safeTime;  // Divisor
 
                 float dx = pointSpan - (elapsed - safeTime);
-                float p = dx / pointSpan * pt333;
+                float p = dx / pointSpan * rateRange;
                 return p + min;
             }
         }

@@ -320,9 +320,9 @@ namespace QNA
             if (elms.Length < 3)
                 return;
 
-            foreach (string pairi in elms)
+            foreach (string item in elms)
             {
-                string[] pair = pairi.Split(Quiz.Equal);
+                string[] pair = item.Split(Quiz.Equal);
                 if (pair.Length != 2)
                     return;
 

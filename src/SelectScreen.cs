@@ -32,8 +32,7 @@ namespace QNA
             RadioButton radio;
             float x, y;
             {
-                float ox = 10;
-                x = ox;
+                x = 10;
                 y = 10;
                 for (int i = 0; i < 6; i++) {
                     radio = new RadioButton();
@@ -55,8 +54,7 @@ namespace QNA
             gbFormat_.Parent = root_;
 
             {
-                float ox = 10;
-                x = ox;
+                x = 10;
                 y = 10;
                 for (int i = 0; i < 12; i++) {
                     radio = new RadioButton();
@@ -106,8 +104,8 @@ namespace QNA
             label.Text = "選び方：";
             label.Parent = gbOthers_;
 
-            float ox_, gw;
-            ox_ = x = gbOthers_.Width - 10 - (gw = 100);
+            float gw = 100;
+            x = gbOthers_.Width - 10 - gw;
             y = 60;
             string[] algText = { "ランダム", "少正解数優先", "多誤答数優先", "低正解率優先" };
             RadioButton[] algRadios = new RadioButton[algText.Length];
@@ -144,10 +142,10 @@ namespace QNA
 
             x = gbOthers_.Right - gbGenre_.Left;
             y = gbOthers_.Height;
-            ox_ = (800 - x) / 2;
+            float ox = (800 - x) / 2;
             float oy = (600 - y) / 2;
             for (int i = 0; i < root_.Children.Count; ++i) {
-                root_.Children[i].X += ox_;
+                root_.Children[i].X += ox;
                 root_.Children[i].Y += oy;
             }
 

@@ -71,16 +71,16 @@ namespace QNA {
 		}
 
 		protected override void OnGrow(float rate) {
-			float tmp;
+			float progress;
 
 			for (int i = 0; i < tex_.Length; i++) {
 				// 0～0.25
-				tmp = (rate - 0.125f * i) / 0.25f;
-				tmp = Math.Min(1, Math.Max(0, tmp));
+				progress = (rate - 0.125f * i) / 0.25f;
+				progress = Math.Min(1, Math.Max(0, progress));
 
-				tex_[i].Alpha = tmp;
+				tex_[i].Alpha = progress;
 				// A letter drops from 30 px above its place while it fades in.
-				tex_[i].OffsetY = (1 - tmp) * -Motion;
+				tex_[i].OffsetY = (1 - progress) * -Motion;
 			}
 		}
 

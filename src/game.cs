@@ -478,8 +478,8 @@ public class Game : IDisposable {
 	{
 		// The windowed location is saved before leaving windowed mode so it can be restored later.
 		// The clock is stopped across the device reset, and stays stopped if paused by key.
-		bool WasFullscreen = settings_.DirectX.Fullscreen;
-		if (!WasFullscreen) {
+		bool wasFullscreen = settings_.DirectX.Fullscreen;
+		if (!wasFullscreen) {
 			settings_.Game.WindowLocation = window_.Location;
 		}
 
@@ -488,7 +488,7 @@ public class Game : IDisposable {
 
 		device_.Reset(new PresentParameters[] { settings_.DirectX.GetPresentParams() });
 
-		if (WasFullscreen) {
+		if (wasFullscreen) {
 			window_.FormBorderStyle = FormBorderStyle.FixedSingle;
 			window_.Location = settings_.Game.WindowLocation;
 		}
