@@ -196,7 +196,7 @@ public class CircleEffect : BaseFixedVerticesEffect {
 
 	const int C = -1;
 
-	const double StartAngle = -0.7853981633974483;
+	const double StartAngle = -Math.PI / 4;
 
 	const double EndAngle = StartAngle + 2 * Math.PI;
 
@@ -211,10 +211,9 @@ public class CircleEffect : BaseFixedVerticesEffect {
 	protected override CustomVertex.TransformedColoredTextured[] CreateVertices()
 	{
 		var list = new List<CustomVertex.TransformedColoredTextured>();
-		double step = StepAngle;
 		float cos, sin;
 		float u, v, u2, v2;
-		for (double a = StartAngle; a < EndAngle; a += step) {
+		for (double a = StartAngle; a < EndAngle; a += StepAngle) {
 			cos = (float)Math.Cos(a);
 			sin = (float)Math.Sin(a);
 			u = cos / 2 + 0.5f;

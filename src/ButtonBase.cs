@@ -106,9 +106,8 @@ namespace QNA
         /// </summary>
         public bool TryPress()
         {
-            PointF pt = this.CenterPosition;
             // The location is in the button's own coordinates (half the width and height), not
-            // CenterPosition; pt is never read.
+            // CenterPosition.
             MouseEventArgs e = new MouseEventArgs(
                 MouseButtons.Left, 1,
                 (int)Width / 2, (int)Height / 2, 0);
@@ -120,7 +119,6 @@ namespace QNA
         /// </summary>
         public bool TryRelease()
         {
-            PointF pt = this.CenterPosition;
             MouseEventArgs e = new MouseEventArgs(
                 MouseButtons.Left, 1,
                 (int)Width / 2, (int)Height / 2, 0);

@@ -15,7 +15,7 @@ namespace QNA
         {
             BackImageID = TextureID.Btn4Ch1;
             FontID = FontID.Chars4;
-            TextOffsets[2] = new Point(3, 3);
+            TextOffsets[(int)VisualState.Pressed] = new Point(3, 3);
             ForeColor = new Blender(Blender.CvBlack);
         }
 

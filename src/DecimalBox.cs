@@ -102,11 +102,11 @@ namespace QNA
             // shown with blanks on either side and no decimal point.
             if (value_ >= 100)
             {
-                boxes_[0].Value = -1;
+                boxes_[0].Value = DigitBox.InactiveValue;
                 boxes_[1].Value = 1;
                 boxes_[2].Value = 0;
                 boxes_[3].Value = 0;
-                boxes_[4].Value = -1;
+                boxes_[4].Value = DigitBox.InactiveValue;
                 return;
             }
             // Scaled by 100 and truncated, so 12.345 becomes 1234 and shows "12.34"; negative
@@ -120,7 +120,7 @@ namespace QNA
             boxes_[4].Value = x;
             // Only the tens digit is blanked; the ones digit stays, so 5.5 shows " 5.50".
             if (hideFirstZero_ && boxes_[0].Value == 0)
-                boxes_[0].Value = -1;
+                boxes_[0].Value = DigitBox.InactiveValue;
         }
         internal override void OnRender(Device device, Sprite sprite)
         {

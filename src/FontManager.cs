@@ -54,7 +54,7 @@ namespace QNA
 
             for (int i = 0; i < 11; ++ i)
             {
-                Font dummy = new Font(Game.Device, (System.Drawing.Font)gdiFonts_[i]);
+                Font dummy = new Font(Game.Device, gdiFonts_[i]);
                 FontDescription desc = dummy.Description;
                 dummy.Dispose();
                 desc.Quality = FontQuality.ClearTypeNatural;

@@ -76,8 +76,7 @@ namespace QNA
 
             // The fill is drawn before the outline so the border line stays on top of the
             // translucent center.
-            var centerColor = center_.Current;
-            vc = centerColor.ToArgb();
+            vc = center_.Current.ToArgb();
             for (int i = 0; i < vertices.Length; ++i)
             {
                 vertices[i].Color = vc;

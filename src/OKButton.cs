@@ -24,10 +24,10 @@ namespace QNA
             ForeColor.SetColor(VisualState.Disabled,
                 new ColorValue(gold.Red / 8, gold.Green / 8, 0, 0.5f));
             Text = "OK";
-            Size = (SizeF)OKButtonDefaultSize;
+            Size = OKButtonDefaultSize;
             CanRelease = false;
             DefaultCanRelease = false;
-            TextOffsets[2] = new Point(1, 1);
+            TextOffsets[(int)VisualState.Pressed] = new Point(1, 1);
             // Return triggers the button as well as a click.
             ListenKeys = Keys.Return;
         }

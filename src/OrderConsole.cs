@@ -87,7 +87,7 @@ namespace QNA
                 // so orbit length changes only the detail, not the time.
                 float nth = span / MotionTimespan; // 何移動目か
                 nth = Math.Min(1.0f, Math.Max(0.0f, nth));
-                this.Location = orbit_[(int)(nth * (float)(orbit_.Length - 1))];
+                this.Location = orbit_[(int)(nth * (orbit_.Length - 1))];
 
                 // The final point is reached only when nth is clamped to 1, which ends the motion
                 // and frees the button.
@@ -412,7 +412,7 @@ namespace QNA
                 float topLimit = lowBtn.Y - OrderButton.ButtonHeight * 1.2f;
                 // The raised button's resting position, so the lower one ends up at the same
                 // height.
-                PointF p = new PointF((float)jumpingBtn.X, (float)jumpingBtn.Y + OrderButton.JumpHeight);
+                PointF p = new PointF(jumpingBtn.X, jumpingBtn.Y + OrderButton.JumpHeight);
                 jumpingBtn.SetOrbit(plotter.PlotUpperOrbit(jumpingBtn.Location, lowBtn.Location, topLimit));
                 lowBtn.SetOrbit(plotter.PlotLowerOrbit(lowBtn.Location, p, bottomLimit));
                 jumpingBtn.IsJumping = false;

@@ -415,13 +415,11 @@ namespace QNA
             nDrawnPrims_ = (int)((vertices_.Length - 2) * rate);
 
             int lo = nDrawnPrims_ + 2/*The second prim contributes*/;
-            int hi = lo;
             // The head extends the drawn part by head_ (5%) of the strip beyond the solid section,
             // with alpha fading across it; Math.Min keeps it within the vertex array.
-            int span = (int)((vertices_.Length - 2) * Math.Min(1f, rate + head_)) + 2 - hi;
-            // Equal to lo + span - 2, the triangle count covering the solid section plus the
-            // fading head.
-            nDrawnPrims_ = hi + span - 2;
+            int span = (int)((vertices_.Length - 2) * Math.Min(1f, rate + head_)) + 2 - lo;
+            // The triangle count covering the solid section plus the fading head.
+            nDrawnPrims_ = lo + span - 2;
 
             // Setting the top byte gives full opacity on the baseColor_ RGB value.
             int solid = unchecked((int)0xFF000000) | baseColor_;

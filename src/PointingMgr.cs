@@ -14,7 +14,7 @@ namespace QNA
         internal static float CalcPointRate(Quiz quiz, float timeleft)
         {
             // Assumes a 20 second limit; timeleft 20 gives elapsed 0, timeleft 0 gives elapsed 20.
-            float elapsed = 20.0f - timeleft;
+            float elapsed = Countdown.MaxTime - timeleft;
             float safeTime = CalcSafeTime(quiz);        // 安全な解答時間
             const float min = 2.0f / 3.0f;              // 得点割合の最小値
             const float max = 1.0f;                     // 得点割合の最大値
@@ -28,7 +28,7 @@ namespace QNA
             {
                 // Linear from 1 at the safe time down to 2/3 at 20 s; for example elapsed 11.5
                 // gives (17 − 8.5) / 17 × 1/3 + 2/3 = 0.8333.
-                float pointSpan = 20.0f - safeTime;  // Divisor
+                float pointSpan = Countdown.MaxTime - safeTime;  // Divisor
 
                 float dx = pointSpan - (elapsed - safeTime);
                 float p = dx / pointSpan * rateRange;

@@ -225,7 +225,7 @@ namespace QNA {
 				//シートイテレータを取得
 				iterator_ = sheet_.GetEnumerator();
 				quizNumber_ = 0;
-				countdown_.Time = 20;
+				countdown_.Time = Countdown.MaxTime;
 				pointDisplay_.Point = 0;
 				result_ = new SessionResult();
 				break;

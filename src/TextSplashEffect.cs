@@ -149,13 +149,11 @@ namespace QNA
         }
 
 
-        List<float> rates_ = new List<float>();
         /// <summary>
         /// At rate 1 the banner is 50 px below centre and fully transparent.
         /// </summary>
         protected override void OnFade(float rate)
         {
-            rates_.Add(rate);
             offsetY_ = MotionY * rate;
             color_ = ((int)(255 * (1.0f - rate)) << 24) | 0x00FFFFFF;
         }

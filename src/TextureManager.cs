@@ -23,7 +23,7 @@ namespace QNA
         {
             // The array size must equal the number of TextureID values; the check below throws if
             // any slot is left unfilled.
-            nodes_ = new TextureNode[78];
+            nodes_ = new TextureNode[(int)TextureID._NumID];
 
             LoadDefault();
             // Runs after the defaults so that a file named after a TextureID replaces the atlas
@@ -101,7 +101,7 @@ namespace QNA
                     // The icon sheet is split into four equal quadrants, so its size is read from
                     // the texture rather than fixed.
                     w = sd.Width / 2;
-                    h = t.GetLevelDescription(0).Height / 2;
+                    h = sd.Height / 2;
                 }
                 SetSimple(TextureID.InfoIcon, t, new Rectangle(0, 0, w, h));
                 SetSimple(TextureID.WarningIcon, t, new Rectangle(w, 0, w, h));
