@@ -186,28 +186,28 @@ namespace QNA
             }
             else
             {
-                List<string> answers_q = new List<string>();
-                List<string> excepts = new List<string>();
-                answers_q.AddRange(answers);
-                excepts.AddRange(answers);
-                excepts.AddRange(extras);
-                QuizUtility.Shuffle(answers_q);
-                QuizUtility.Shuffle(excepts);
-                string first = answers_q[answers_q.Count - 1];
-                answers_q.RemoveAt(answers_q.Count - 1);
-                excepts.Remove(first);
+                List<string> unusedAnswers = new List<string>();
+                List<string> candidates = new List<string>();
+                unusedAnswers.AddRange(answers);
+                candidates.AddRange(answers);
+                candidates.AddRange(extras);
+                QuizUtility.Shuffle(unusedAnswers);
+                QuizUtility.Shuffle(candidates);
+                string first = unusedAnswers[unusedAnswers.Count - 1];
+                unusedAnswers.RemoveAt(unusedAnswers.Count - 1);
+                candidates.Remove(first);
                 answers_.Add(first);
                 choices_.Add(first);
 
                 while (choices_.Count < 4)
                 {
-                    string extra = excepts[excepts.Count - 1];
-                    excepts.RemoveAt(excepts.Count - 1);
-                    choices_.Add(extra);
+                    string choice = candidates[candidates.Count - 1];
+                    candidates.RemoveAt(candidates.Count - 1);
+                    choices_.Add(choice);
                     // Remove succeeds only for an answer not yet used, so a duplicate value is not
                     // counted twice.
-                    if (answers_q.Remove(extra))
-                        answers_.Add(extra);
+                    if (unusedAnswers.Remove(choice))
+                        answers_.Add(choice);
                 }
             }
 
@@ -231,20 +231,20 @@ namespace QNA
         public override bool IsCorrectAnswer(object answer)
         {
             List<string> ans = (List<string>)answer;
-            List<string> ans_q = answers_;
+            List<string> expected = answers_;
 
-            if (ans.Count != ans_q.Count)
+            if (ans.Count != expected.Count)
                 return false;
 
             List<string> a = new List<string>();
             a.AddRange(ans); a.Sort();
             ans = a;
             a = new List<string>();
-            a.AddRange(ans_q); a.Sort();
-            ans_q = a;
+            a.AddRange(expected); a.Sort();
+            expected = a;
 
             for (int i = 0; i < ans.Count; ++i)
-                if (ans[i] != ans_q[i])
+                if (ans[i] != expected[i])
                     return false;
 
             return true;
